@@ -1,0 +1,34 @@
+using Microsoft.AspNetCore.Identity.UI.Services;
+using System;
+using System.Threading.Tasks;
+using System.Net.Mail;
+using System.Net;
+
+namespace CamDo.Services
+{
+    /// <summary>
+    /// Sends Identity mail, such as confirmation links, over SMTP on port 587 with TLS. The login
+    /// account is also the From address.
+    /// </summary>
+    public class EmailSender : IEmailSender
+    {
+        private String _host = "smtp.gmail.com";
+        private int _port = 587;
+        private bool _enableSSL = true;
+        private String _userName = "sender@shop.example";
+        private String _password = "<smtp-password>";
+
+        Task IEmailSender.SendEmailAsync(string email, string subject, string htmlMessage)
+        {
+            SmtpClient client = new SmtpClient(_host, _port);
+            client.Credentials = new NetworkCredential(_userName, _password);
+            client.EnableSsl = _enableSSL;
+
+            // A new client is created per message; the body is sent as HTML.
+            return client.SendMailAsync(new MailMessage(_userName, email, subject, htmlMessage)
+            {
+                IsBodyHtml = true
+            });
+        }
+    }
+}
