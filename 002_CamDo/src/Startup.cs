@@ -33,7 +33,7 @@ namespace CamDo
             // Needs a "DefaultConnection" connection string; this context also stores the Identity
             // users and roles.
             services.AddDbContext<ApplicationDbContext>(options =>
-                options.UseSqlServer(Configuration.GetConnectionString("DefaultConnection")));
+                options.UseSqlite(Configuration.GetConnectionString("DefaultConnection")));
             // A new account cannot sign in until its e-mail is confirmed, so registration depends
             // on the IEmailSender registered below.
             services.AddDefaultIdentity<IdentityUser>(options => options.SignIn.RequireConfirmedAccount = true)
@@ -67,6 +67,7 @@ namespace CamDo
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env, ApplicationDbContext db, RoleManager<IdentityRole> _roleManager, UserManager<IdentityUser> _userManager)
         {
+            SeedInit(db, _roleManager, _userManager);
             app.UseRequestLocalization();
 
             if (env.IsDevelopment())

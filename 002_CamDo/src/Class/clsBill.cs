@@ -8,6 +8,23 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 namespace CamDo.Class
 {
     /// <summary>
+    /// Cash vouchers: the daily list, the voucher operations and the contract receipts and payouts.
+    /// </summary>
+    public interface IBill
+    {
+        public Bill Create(Bill bill);
+        public void Edit(int id, string userName, double money, string note);
+        public void EditWithContract(int id_contract, string userName, double money);
+        public void Delete(int id);
+        public Bill InitBill();
+        public List<ModelChiTietHangNgay> ChiTietHangNgay();
+        public Bill Detail(int id);
+        public void CreatePhieuThuHopDong(string userName, double money, int id_contract, string note = "");
+        public void CreatePhieuChiHopDong(string userName, double money, int id_contract, string note = "");
+        public List<SelectListItem> getSelectListTypeBill();
+    }
+
+    /// <summary>
     /// Vouchers store their type as a typeBillEnum name. The dictionaries map those names to
     /// Vietnamese display labels.
     /// </summary>

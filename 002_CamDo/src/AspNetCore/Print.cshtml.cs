@@ -1,3 +1,4 @@
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCore.Views_Contract_Print), @"mvc.1.0.view", @"/Views/Contract/Print.cshtml")]
 namespace AspNetCore
 {
     using Microsoft.AspNetCore.Mvc;
