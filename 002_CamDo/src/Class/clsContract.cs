@@ -158,7 +158,7 @@ namespace CamDo.Class
                     contract = item,
                     ngayConLai= (Int32)((DateTime.Parse(item.created_at.AddDays(Int32.Parse(item.numberDay.ToString()))
                     .ToShortDateString())-DateTime.Parse(DateTime.Now.ToShortDateString())).TotalDays)-1,
-                    thanhTien= ThanhLy_SoNgayThucTe(item)*item.percent +item.money,//tiền gốc + phí thực tế
+                    thanhTien= ThanhLy_SoNgayThucTe(item)*ThanhLy_PhiMotNgay(item) +item.money,//tiền gốc + phí thực tế
                     ngayDenHan=item.created_at.AddDays((Double)item.numberDay)//ngày đến hạn
                 });
             }
@@ -194,7 +194,7 @@ namespace CamDo.Class
                     //Số ngày còn lại
                     contract = item,
                     ngayConLai = ThanhLy_TinhSoNgay(item.created_at,item.end_at),
-                    thanhTien = ThanhLy_SoNgayThucTe(item) * item.percent + item.money  
+                    thanhTien = ThanhLy_SoNgayThucTe(item) * ThanhLy_PhiMotNgay(item) + item.money  
                 });
             }
             //Tổng số tiền nợ chưa bao gồm tiền lãi

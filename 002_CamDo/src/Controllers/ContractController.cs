@@ -144,6 +144,7 @@ namespace CamDo.Controllers
             }
             catch
             {
+                model.contractType = _contract.getSelectListTypeContract();
                 return View(model);
             }
         }

@@ -61,10 +61,10 @@ namespace CamDo.Controllers
             // Contains runs in the database, so whether matching ignores case follows the database
             // collation, not only this lowercasing.
             Prefix = Prefix.ToLower();
-            // Matches on id, phone number or name and returns at most 10 suggestions. The label
+            // Matches on CMND, phone number or name and returns at most 10 suggestions. The label
             // joins CMND, name and phone with hyphens.
             var customer = (from x in db.Customer
-                                where x.id.Contains(Prefix) || x.phoneNumber.Contains(Prefix) || x.fullName.Contains(Prefix)
+                                where x.CMND.Contains(Prefix) || x.phoneNumber.Contains(Prefix) || x.fullName.Contains(Prefix)
                                 select new
                                 {
                                     value = x.CMND,
