@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Identity.UI.Services;
+using Microsoft.Extensions.Configuration;
 using System;
 using System.Threading.Tasks;
 using System.Net.Mail;
@@ -17,6 +18,17 @@ namespace CamDo.Services
         private bool _enableSSL = true;
         private String _userName = "sender@shop.example";
         private String _password = "<smtp-password>";
+
+        /// <summary>
+        /// Smtp:Host, Smtp:Port and Smtp:EnableSsl point it at another server; each unset one keeps
+        /// the value above.
+        /// </summary>
+        public EmailSender(IConfiguration configuration)
+        {
+            _host = configuration["Smtp:Host"] ?? _host;
+            _port = configuration.GetValue("Smtp:Port", _port);
+            _enableSSL = configuration.GetValue("Smtp:EnableSsl", _enableSSL);
+        }
 
         Task IEmailSender.SendEmailAsync(string email, string subject, string htmlMessage)
         {
