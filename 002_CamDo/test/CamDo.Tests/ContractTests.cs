@@ -84,6 +84,23 @@ namespace CamDo.Tests
         }
 
         [Fact]
+        public async Task SettledContractBooksNoFeeAtThePrincipalAndCannotBeSettledEditedOrCancelledAgain()
+        {
+            var client = await app.LoggedIn();
+            var id = await Create(client, "Máy khoan");
+            (string, string)[] settle = { ("contract.id", id.ToString()), ("tongTienThanhToan", "1,000,000"), ("themPhi", "0") };
+
+            await AppFactory.Post(client, "/Contract/ThanhLy/" + id, "/Contract/ThanhLy", settle);
+            await AppFactory.Post(client, "/Contract/HopDongCu", "/Contract/ThanhLy", settle);
+            await client.GetAsync("/Contract/Delete/" + id);
+
+            Assert.Equal(1, app.WithDb(db => db.Bill.Count(x => x.id_contract == id && x.type == "PhieuThu")));
+            Assert.Equal(DateTime.MinValue, app.WithDb(db => db.Contract.Find(id).deleted_at));
+            Assert.Equal("/", (await client.GetAsync("/Contract/Edit/" + id)).Headers.Location.OriginalString);
+            Assert.Equal("/", (await client.GetAsync("/Contract/ThanhLy/" + id)).Headers.Location.OriginalString);
+        }
+
+        [Fact]
         public async Task CancellingRemovesTheContractFromIndex()
         {
             var client = await app.LoggedIn();
@@ -104,6 +121,8 @@ namespace CamDo.Tests
             var due = await AppFactory.Page(client, "/Contract/HopDongDenHan?denNgay=" + DateTime.Now.AddDays(-10).ToString("dd/MM/yyyy"));
             Assert.Contains("Tivi Sony", due);
             Assert.DoesNotContain("Tủ lạnh", due);
+            // With no date given, the list runs to today.
+            Assert.Contains("Tivi Sony", await AppFactory.Page(client, "/Contract/HopDongDenHan"));
             var overdue = await AppFactory.Page(client, "/Contract/NoXau");
             Assert.Contains("Tivi Sony", overdue);
             Assert.DoesNotContain("Tủ lạnh", overdue);
