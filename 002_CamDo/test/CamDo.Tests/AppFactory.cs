@@ -42,11 +42,12 @@ namespace CamDo.Tests
         public async Task<HttpClient> LoggedIn(string user = Admin, string password = AdminPassword)
         {
             var client = NewClient();
-            var response = await Post(client, "/Identity/Account/Login", "/Identity/Account/Login",
-                ("Input.Email", user), ("Input.Password", password));
-            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            Assert.Equal(HttpStatusCode.Redirect, (await Login(client, user, password)).StatusCode);
             return client;
         }
+
+        public static Task<HttpResponseMessage> Login(HttpClient client, string user, string password) =>
+            Post(client, "/Identity/Account/Login", "/Identity/Account/Login", ("Input.Email", user), ("Input.Password", password));
 
         /// <summary>Reads the page at formUrl for its antiforgery token, then posts the fields to url.</summary>
         public static async Task<HttpResponseMessage> Post(HttpClient client, string formUrl, string url, params (string, string)[] fields)

@@ -53,8 +53,7 @@ namespace CamDo.Tests
             listener.Stop();
             Assert.Contains("Subject: Confirm your email", message);
             // Until the mail's link is followed, the account cannot sign in.
-            var early = await AppFactory.Post(app.NewClient(), "/Identity/Account/Login", "/Identity/Account/Login",
-                ("Input.Email", "nv@shop.example"), ("Input.Password", "nv-pass"));
+            var early = await AppFactory.Login(app.NewClient(), "nv@shop.example", "nv-pass");
             Assert.Contains("Invalid login attempt.", await early.Content.ReadAsStringAsync());
             var link = WebUtility.HtmlDecode(Regex.Match(message, "href='([^']+/Identity/Account/ConfirmEmail[^']+)'").Groups[1].Value);
             Assert.Contains("Thank you for confirming your email.", await client.GetStringAsync(link));

@@ -14,8 +14,7 @@ namespace CamDo.Tests
         [Fact]
         public async Task SeededAdminLogsInAndGoesToDueContracts()
         {
-            var response = await AppFactory.Post(app.NewClient(), "/Identity/Account/Login", "/Identity/Account/Login",
-                ("Input.Email", AppFactory.Admin), ("Input.Password", AppFactory.AdminPassword));
+            var response = await AppFactory.Login(app.NewClient(), AppFactory.Admin, AppFactory.AdminPassword);
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.Equal("/Contract/HopDongDenHan", response.Headers.Location.OriginalString);
         }
@@ -23,8 +22,7 @@ namespace CamDo.Tests
         [Fact]
         public async Task WrongPasswordIsRefused()
         {
-            var response = await AppFactory.Post(app.NewClient(), "/Identity/Account/Login", "/Identity/Account/Login",
-                ("Input.Email", AppFactory.Admin), ("Input.Password", "wrong"));
+            var response = await AppFactory.Login(app.NewClient(), AppFactory.Admin, "wrong");
             Assert.Contains("Invalid login attempt.", await response.Content.ReadAsStringAsync());
         }
 
