@@ -55,6 +55,8 @@ namespace CamDo.Controllers
         }
 
         [Authorize(Roles = "Admin")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public IActionResult Delete(int id)
         {
             _bill.Delete(id);

@@ -174,8 +174,10 @@ namespace CamDo.Controllers
             return RedirectToAction(nameof(Index));
         }
 
-        // ContractController/Delete/5
+        // POST: ContractController/Delete/5
         [Authorize(Roles ="Admin")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             _contract.Delete(id);

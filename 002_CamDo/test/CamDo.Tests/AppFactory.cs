@@ -66,6 +66,10 @@ namespace CamDo.Tests
         public static async Task<string> Page(HttpClient client, string url) =>
             WebUtility.HtmlDecode(await client.GetStringAsync(url));
 
+        /// <summary>The inside of the page's table row that holds the text.</summary>
+        public static string Row(string page, string text) =>
+            Regex.Match(page, "<tr[^>]*>((?:(?!</tr>).)*" + text + "(?:(?!</tr>).)*)</tr>", RegexOptions.Singleline).Groups[1].Value;
+
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);

@@ -26,9 +26,6 @@ namespace CamDo.Tests
             return double.Parse(Regex.Match(page, "Số dư hiện tại: <b>([-0-9,]+) VNĐ").Groups[1].Value, NumberStyles.Number, CultureInfo.InvariantCulture);
         }
 
-        private static string Row(string page, string note) =>
-            Regex.Match(page, "<tr[^>]*>((?:(?!</tr>).)*" + note + "(?:(?!</tr>).)*)</tr>", RegexOptions.Singleline).Groups[1].Value;
-
         [Fact]
         public async Task NhapVonRaisesTheBalanceAndPhieuChiLowersIt()
         {
@@ -54,16 +51,18 @@ namespace CamDo.Tests
         }
 
         [Fact]
-        public async Task DeletedVoucherStaysListedWithoutEditAndLeavesTheBalance()
+        public async Task DeletedVoucherStaysListedWithoutEditAndLeavesTheBalanceAndALinkDeletesNothing()
         {
             var client = await app.LoggedIn();
             var id = await Create(client, "XuatVon", "1,000,000", "rút vốn");
             var before = await Balance(client);
 
             await client.GetAsync("/Bill/Delete/" + id);
+            Assert.Equal(before, await Balance(client));
+            await AppFactory.Post(client, "/Bill/ChiTietHangNgay", "/Bill/Delete/" + id);
 
             Assert.Equal(before + 1000000, await Balance(client));
-            var row = Row(await AppFactory.Page(client, "/Bill/ChiTietHangNgay"), "rút vốn");
+            var row = AppFactory.Row(await AppFactory.Page(client, "/Bill/ChiTietHangNgay"), "rút vốn");
             Assert.NotEmpty(row);
             Assert.DoesNotContain("/Bill/Edit/", row);
         }
@@ -78,7 +77,7 @@ namespace CamDo.Tests
             });
             var client = await app.LoggedIn();
 
-            var row = Row(await AppFactory.Page(client, "/Bill/ChiTietHangNgay"), "chi hợp đồng 99");
+            var row = AppFactory.Row(await AppFactory.Page(client, "/Bill/ChiTietHangNgay"), "chi hợp đồng 99");
 
             Assert.Contains("PhieuChi (hợp đồng)", row);
             Assert.DoesNotContain("/Bill/Edit/", row);

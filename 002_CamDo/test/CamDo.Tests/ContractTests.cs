@@ -92,7 +92,7 @@ namespace CamDo.Tests
 
             await AppFactory.Post(client, "/Contract/ThanhLy/" + id, "/Contract/ThanhLy", settle);
             await AppFactory.Post(client, "/Contract/HopDongCu", "/Contract/ThanhLy", settle);
-            await client.GetAsync("/Contract/Delete/" + id);
+            await AppFactory.Post(client, "/Contract/HopDongCu", "/Contract/Delete/" + id);
 
             Assert.Equal(1, app.WithDb(db => db.Bill.Count(x => x.id_contract == id && x.type == "PhieuThu")));
             Assert.Equal(DateTime.MinValue, app.WithDb(db => db.Contract.Find(id).deleted_at));
@@ -101,12 +101,14 @@ namespace CamDo.Tests
         }
 
         [Fact]
-        public async Task CancellingRemovesTheContractFromIndex()
+        public async Task CancellingRemovesTheContractFromIndexAndALinkCancelsNothing()
         {
             var client = await app.LoggedIn();
             var id = await Create(client, "Đồng hồ Seiko");
 
             await client.GetAsync("/Contract/Delete/" + id);
+            Assert.Contains("Đồng hồ Seiko", await AppFactory.Page(client, "/Contract/Index"));
+            await AppFactory.Post(client, "/Contract/Index", "/Contract/Delete/" + id);
 
             Assert.DoesNotContain("Đồng hồ Seiko", await AppFactory.Page(client, "/Contract/Index"));
         }
