@@ -193,7 +193,7 @@ namespace CamDo.Class
                 {
                     //Số ngày còn lại
                     contract = item,
-                    ngayConLai = ThanhLy_TinhSoNgay(item.created_at,item.end_at),
+                    ngayConLai = ThanhLy_TinhSoNgay(item.created_at,item.end_at.Equals(DateTime.MinValue) ? item.deleted_at : item.end_at),
                     thanhTien = ThanhLy_SoNgayThucTe(item) * ThanhLy_PhiMotNgay(item) + item.money  
                 });
             }
@@ -240,8 +240,8 @@ namespace CamDo.Class
         //Danh sách hợp đồng quá hạn từ 10 ngày trở lên
         public ViewModelContactDetail ListContractsNoXau()
         {
-            // Loads every contract, cancelled ones included, and filters in memory.
-            List<Contract> contract = db.Contract.Include(x => x.customer).ToList();
+            // Loads every contract that is not cancelled, and filters in memory.
+            List<Contract> contract = db.Contract.Include(x => x.customer).Where(x => x.deleted_at.Equals(DateTime.MinValue)).ToList();
             ViewModelContactDetail model = new ViewModelContactDetail();
             model.contracts = new List<ModelContractDetail>();
             foreach (var item in contract)
@@ -268,7 +268,7 @@ namespace CamDo.Class
                         model.contracts.Add(new ModelContractDetail()
                         {
                             contract = item,
-                            thanhTien = ThanhLy_TinhSoNgay(item.created_at.AddDays((Double)item.numberDay), item.end_at) * ThanhLy_PhiMotNgay(item) + item.money,//thành tiền = tiền gốc + phí thực tế
+                            thanhTien = ThanhLy_TinhSoNgay(item.created_at, item.end_at) * ThanhLy_PhiMotNgay(item) + item.money,//thành tiền = tiền gốc + phí thực tế
                             ngayDenHan = item.created_at.AddDays((Double)item.numberDay),//ngày đến hạn
                             soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays((Double)item.numberDay), item.end_at)//số ngày chậm
                         });

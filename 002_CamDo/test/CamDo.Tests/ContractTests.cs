@@ -114,6 +114,26 @@ namespace CamDo.Tests
         }
 
         [Fact]
+        public async Task OldAndOverdueListsCountACancelledContractToItsCancellationAndASettledOneFromItsStart()
+        {
+            var client = await app.LoggedIn();
+            var cancelled = await Create(client, "Máy giặt");
+            var settled = await Create(client, "Bàn ủi", "2,000,000");
+            MakeOld(cancelled, 20);
+            MakeOld(settled, 20);
+
+            await AppFactory.Post(client, "/Contract/Index", "/Contract/Delete/" + cancelled);
+            await AppFactory.Post(client, "/Contract/ThanhLy/" + settled, "/Contract/ThanhLy",
+                ("contract.id", settled.ToString()), ("tongTienThanhToan", "2,042,000"), ("themPhi", "0"));
+
+            Assert.Contains("<td>21</td>", AppFactory.Row(await AppFactory.Page(client, "/Contract/HopDongCu"), "Máy giặt"));
+            var overdue = await AppFactory.Page(client, "/Contract/NoXau");
+            Assert.DoesNotContain("Máy giặt", overdue);
+            // The fee runs over all 21 days from the start, not only the 14 past the due date.
+            Assert.Contains("<td>2,042,000</td>", AppFactory.Row(overdue, "Bàn ủi"));
+        }
+
+        [Fact]
         public async Task DueListHoldsContractsDueByTheDateAndOverdueListThoseTenDaysLate()
         {
             var client = await app.LoggedIn();
