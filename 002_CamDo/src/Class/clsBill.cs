@@ -186,9 +186,8 @@ namespace CamDo.Class
 
         public List<ModelChiTietHangNgay> ChiTietHangNgay()
         {
-            // Newest first by id. Deleted vouchers are included because deleted_at is not filtered
-            // here.
-            var bills = db.Bill.OrderByDescending(x=>x.id).ToList();
+            // Newest first by id. Deleted vouchers are left out, as in GetBills.
+            var bills = db.Bill.Where(x => x.deleted_at.Equals(DateTime.MinValue)).OrderByDescending(x=>x.id).ToList();
             var model = new List<ModelChiTietHangNgay>();
             bills.ForEach(x => {
                 if (x.id_contract > 0)

@@ -51,7 +51,7 @@ namespace CamDo.Tests
         }
 
         [Fact]
-        public async Task DeletedVoucherStaysListedWithoutEditAndLeavesTheBalanceAndALinkDeletesNothing()
+        public async Task DeletedVoucherLeavesTheLedgerAndTheBalanceAndALinkDeletesNothing()
         {
             var client = await app.LoggedIn();
             var id = await Create(client, "XuatVon", "1,000,000", "rút vốn");
@@ -62,9 +62,7 @@ namespace CamDo.Tests
             await AppFactory.Post(client, "/Bill/ChiTietHangNgay", "/Bill/Delete/" + id);
 
             Assert.Equal(before + 1000000, await Balance(client));
-            var row = AppFactory.Row(await AppFactory.Page(client, "/Bill/ChiTietHangNgay"), "rút vốn");
-            Assert.NotEmpty(row);
-            Assert.DoesNotContain("/Bill/Edit/", row);
+            Assert.DoesNotContain("rút vốn", await AppFactory.Page(client, "/Bill/ChiTietHangNgay"));
         }
 
         [Fact]
