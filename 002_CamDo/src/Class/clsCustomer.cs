@@ -47,8 +47,7 @@ namespace CamDo.Class
         }
 
         /// <summary>
-        /// The lookup uses the id, but the passed instance is removed, so a detached object with
-        /// the same key may conflict with the tracked one.
+        /// The lookup uses the id, and the tracked instance it finds is removed.
         /// </summary>
         public void Delete(Customer customer)
         {
@@ -57,7 +56,7 @@ namespace CamDo.Class
             {
                 try
                 {
-                    db.Customer.Remove(customer);
+                    db.Customer.Remove(customer1);
                     db.SaveChanges();
                 }
                 catch (Exception)

@@ -2,6 +2,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using CamDo.Class;
+using CamDo.Models;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -42,6 +44,21 @@ namespace CamDo.Tests
                 ("id", id), ("CMND", "333444"), ("fullName", "Tên Sửa"), ("phoneNumber", "0903333333"), ("address", "Q.9"));
 
             Assert.Equal("Tên Sửa", app.WithDb(db => db.Customer.Single(x => x.id == id).fullName));
+        }
+
+        [Fact]
+        public async Task DeleteRemovesTheCustomerNamedByAnUntrackedCopy()
+        {
+            var client = await app.LoggedIn();
+            await Create(client, "555666", "Khách Xóa");
+            var id = app.WithDb(db => db.Customer.Single(x => x.CMND == "555666").id);
+
+            using (var scope = app.Services.CreateScope())
+            {
+                scope.ServiceProvider.GetRequiredService<ICustomer>().Delete(new Customer { id = id, CMND = "555666" });
+            }
+
+            Assert.False(app.WithDb(db => db.Customer.Any(x => x.id == id)));
         }
 
         [Fact]
