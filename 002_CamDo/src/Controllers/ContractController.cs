@@ -45,7 +45,7 @@ namespace CamDo.Controllers
             {
                 // With no date given, today is used, written in the same dd/MM/yyyy format that is
                 // parsed below.
-                denNgay = DateTime.Now.ToString("dd/MM/yyyy");
+                denNgay = DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             }
             ViewData["denNgay"] = denNgay;
             // ParseExact with the invariant culture accepts only day/month/four-digit-year; any
@@ -86,6 +86,8 @@ namespace CamDo.Controllers
         {
             try
             {
+                // The contract and its voucher are saved together or not at all.
+                using var transaction = _db.Database.BeginTransaction();
                 var userName = this.User.Identity.Name;
                 model.contract.userName = userName;
                 model.contract.customer = model.customer;
@@ -97,13 +99,15 @@ namespace CamDo.Controllers
                 string noteBill = "Hợp đồng số: " + contract.id.ToString("0,0") + ". Khách hàng: " + contract.customer.fullName;
 
                 // The payout voucher needs the id returned by Add, so it must come after it. An
-                // exception here also lands in the catch below.
+                // exception here also lands in the catch below, and the contract is rolled back.
                 _bill.CreatePhieuChiHopDong(userName,contract.money, contract.id, noteBill);
+                transaction.Commit();
 
                 return RedirectToAction(nameof(Index));
             }
             catch
             {
+                ModelState.AddModelError("", "Không lưu được hợp đồng");
                 // The posted model does not carry the contract-type list, so it is rebuilt before
                 // the form is shown again.
                 model.contractType = _contract.getSelectListTypeContract();
@@ -134,16 +138,19 @@ namespace CamDo.Controllers
         {
             try
             {
+                using var transaction = _db.Database.BeginTransaction();
                 _contract.Edit(model.contract);
                 _customer.Edit(model.customer);
                 var userName = this.User.Identity.Name;
                 // Keeps the linked payout voucher's amount in step with the edited contract money.
                 _bill.EditWithContract(model.contract.id, userName, model.contract.money);
+                transaction.Commit();
 
                 return RedirectToAction(nameof(Index));
             }
             catch
             {
+                ModelState.AddModelError("", "Không lưu được hợp đồng");
                 model.contractType = _contract.getSelectListTypeContract();
                 return View(model);
             }
