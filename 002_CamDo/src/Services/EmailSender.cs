@@ -9,15 +9,15 @@ namespace CamDo.Services
 {
     /// <summary>
     /// Sends Identity mail, such as confirmation links, over SMTP on port 587 with TLS. The login
-    /// account is also the From address.
+    /// account, Smtp:UserName with Smtp:Password, is also the From address.
     /// </summary>
     public class EmailSender : IEmailSender
     {
         private String _host = "smtp.gmail.com";
         private int _port = 587;
         private bool _enableSSL = true;
-        private String _userName = "sender@shop.example";
-        private String _password = "<smtp-password>";
+        private String _userName;
+        private String _password;
 
         /// <summary>
         /// Smtp:Host, Smtp:Port and Smtp:EnableSsl point it at another server; each unset one keeps
@@ -28,19 +28,22 @@ namespace CamDo.Services
             _host = configuration["Smtp:Host"] ?? _host;
             _port = configuration.GetValue("Smtp:Port", _port);
             _enableSSL = configuration.GetValue("Smtp:EnableSsl", _enableSSL);
+            _userName = configuration["Smtp:UserName"];
+            _password = configuration["Smtp:Password"];
         }
 
-        Task IEmailSender.SendEmailAsync(string email, string subject, string htmlMessage)
+        async Task IEmailSender.SendEmailAsync(string email, string subject, string htmlMessage)
         {
-            SmtpClient client = new SmtpClient(_host, _port);
+            using SmtpClient client = new SmtpClient(_host, _port);
             client.Credentials = new NetworkCredential(_userName, _password);
             client.EnableSsl = _enableSSL;
 
-            // A new client is created per message; the body is sent as HTML.
-            return client.SendMailAsync(new MailMessage(_userName, email, subject, htmlMessage)
+            // A new client is created per message and released after it; the body is sent as HTML.
+            using MailMessage message = new MailMessage(_userName, email, subject, htmlMessage)
             {
                 IsBodyHtml = true
-            });
+            };
+            await client.SendMailAsync(message);
         }
     }
 }
