@@ -100,7 +100,7 @@ namespace CamDo
 
         /// <summary>
         /// Applies migrations, then creates the roles and two Admin users only when missing, so a
-        /// second run adds nothing.
+        /// second run adds nothing. Their passwords are Seed:AdminPassword and Seed:ManagerPassword.
         /// </summary>
         private void SeedInit(ApplicationDbContext db, RoleManager<IdentityRole> _roleManager, UserManager<IdentityUser> _userManager)
         {
@@ -125,7 +125,7 @@ namespace CamDo
             // Existence is checked by UserName, not Email.
             if (!db.Users.Any(X => X.UserName == userAdmin.UserName))
             {
-                _userManager.CreateAsync(userAdmin, "<admin-password>").Wait();
+                _userManager.CreateAsync(userAdmin, Configuration["Seed:AdminPassword"]).Wait();
                 _userManager.AddToRoleAsync(userAdmin, "Admin").Wait();
             }
 
@@ -138,7 +138,7 @@ namespace CamDo
             // This user's UserName differs from its Email, and the check uses UserName.
             if (!db.Users.Any(X => X.UserName == userManagerSeed.UserName))
             {
-                _userManager.CreateAsync(userManagerSeed, "<manager-password>").Wait();
+                _userManager.CreateAsync(userManagerSeed, Configuration["Seed:ManagerPassword"]).Wait();
                 _userManager.AddToRoleAsync(userManagerSeed, "Admin").Wait();
             }
         }
