@@ -194,7 +194,7 @@ namespace CamDo.Class
                     //Số ngày còn lại
                     contract = item,
                     ngayConLai = ThanhLy_TinhSoNgay(item.created_at,item.end_at.Equals(DateTime.MinValue) ? item.deleted_at : item.end_at),
-                    thanhTien = ThanhLy_SoNgayThucTe(item) * ThanhLy_PhiMotNgay(item) + item.money  
+                    thanhTien = ThanhLy_TinhSoNgay(item.created_at,item.end_at.Equals(DateTime.MinValue) ? item.deleted_at : item.end_at) * ThanhLy_PhiMotNgay(item) + item.money  
                 });
             }
             //Tổng số tiền nợ chưa bao gồm tiền lãi

@@ -120,17 +120,25 @@ namespace CamDo.Tests
             var cancelled = await Create(client, "Máy giặt");
             var settled = await Create(client, "Bàn ủi", "2,000,000");
             MakeOld(cancelled, 20);
-            MakeOld(settled, 20);
+            MakeOld(settled, 30);
 
             await AppFactory.Post(client, "/Contract/Index", "/Contract/Delete/" + cancelled);
             await AppFactory.Post(client, "/Contract/ThanhLy/" + settled, "/Contract/ThanhLy",
-                ("contract.id", settled.ToString()), ("tongTienThanhToan", "2,042,000"), ("themPhi", "0"));
+                ("contract.id", settled.ToString()), ("tongTienThanhToan", "2,052,000"), ("themPhi", "0"));
+            app.WithDb(db =>
+            {
+                db.Contract.Find(settled).end_at = DateTime.Now.AddDays(-5);
+                return db.SaveChanges();
+            });
 
-            Assert.Contains("<td>21</td>", AppFactory.Row(await AppFactory.Page(client, "/Contract/HopDongCu"), "Máy giặt"));
+            var old = await AppFactory.Page(client, "/Contract/HopDongCu");
+            Assert.Contains("<td>21</td>", AppFactory.Row(old, "Máy giặt"));
+            // The fee runs over the 26 days from the start to the settlement: not to today, and
+            // not only over the 19 past the due date.
+            Assert.Contains("<td>2,052,000</td>", AppFactory.Row(old, "Bàn ủi"));
             var overdue = await AppFactory.Page(client, "/Contract/NoXau");
             Assert.DoesNotContain("Máy giặt", overdue);
-            // The fee runs over all 21 days from the start, not only the 14 past the due date.
-            Assert.Contains("<td>2,042,000</td>", AppFactory.Row(overdue, "Bàn ủi"));
+            Assert.Contains("<td>2,052,000</td>", AppFactory.Row(overdue, "Bàn ủi"));
         }
 
         [Fact]
