@@ -177,7 +177,10 @@ namespace CamDo.Controllers
         public ActionResult ThanhLy(ViewModelContract_ThanhLy data)
         {
             var userName = this.User.Identity.Name;
+            // The settlement and its receipts are saved together or not at all.
+            using var transaction = _db.Database.BeginTransaction();
             _contract.ThanhLy(userName,data);
+            transaction.Commit();
             return RedirectToAction(nameof(Index));
         }
 
