@@ -172,8 +172,8 @@ namespace CamDo.Class
             //nợ gốc + phí
             contract1.ToList().ForEach(( item) => {
                 // Day count is inclusive: a contract created today counts as 1 day. Example: money
-                // 1,000,000 at percent 3 over 4 days gives 4 * 30,000 + 1,000,000 = 1,120,000.
-                double a = ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days+1)*(item.money*item.percent/100) + item.money;
+                // 1,000,000 at percent 3 over 4 days gives 4 * 1,000 + 1,000,000 = 1,004,000.
+                double a = ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days+1)*ThanhLy_PhiMotNgay(item) + item.money;
                 model.tongTienNoDaTinhLai += a;
             });
 
@@ -207,7 +207,7 @@ namespace CamDo.Class
             // The same inclusive-day formula as in ListContractsNew, so both lists report the same
             // owed total.
             contract1.ToList().ForEach((item) => {
-                double a = ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days + 1) * (item.money * item.percent / 100) + item.money;
+                double a = ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days + 1) * ThanhLy_PhiMotNgay(item) + item.money;
                 model.tongTienNoDaTinhLai += a;
             });
             return model;

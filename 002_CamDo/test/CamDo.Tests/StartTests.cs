@@ -27,7 +27,7 @@ namespace CamDo.Tests
         }
 
         [Fact]
-        public async Task PrintShowsTheContractAndTheLayoutShowsBalanceAndOpenContracts()
+        public async Task PrintShowsTheContractAndTheListsShowBalanceOpenContractsAndTheOwedTotal()
         {
             var contract = new Contract
             {
@@ -47,6 +47,8 @@ namespace CamDo.Tests
             Assert.Contains("Trần Văn In", print);
             Assert.Contains("Honda Wave", print);
             Assert.Contains("2,500,000", print);
+            // The owed total adds one day of the 3 %/month fee, as the contract's row does.
+            Assert.Contains("<dd class=\"col-sm-8\">2,502,500</dd>", await AppFactory.Page(client, "/Contract/Index"));
 
             var home = await AppFactory.Page(client, "/Home/Index");
             Assert.Contains("Số dư hiện tại: <b>7,000,000 VNĐ</b>", home);
