@@ -189,12 +189,14 @@ namespace CamDo.Class
             model.contracts = new List<ModelContractDetail>();
             foreach (var item in contracts)
             {
+                // A cancelled contract has no end_at; it ends when it was cancelled.
+                var ngayKetThuc = item.end_at.Equals(DateTime.MinValue) ? item.deleted_at : item.end_at;
                 model.contracts.Add(new ModelContractDetail()
                 {
                     //Số ngày còn lại
                     contract = item,
-                    ngayConLai = ThanhLy_TinhSoNgay(item.created_at,item.end_at.Equals(DateTime.MinValue) ? item.deleted_at : item.end_at),
-                    thanhTien = ThanhLy_TinhSoNgay(item.created_at,item.end_at.Equals(DateTime.MinValue) ? item.deleted_at : item.end_at) * ThanhLy_PhiMotNgay(item) + item.money  
+                    ngayConLai = ThanhLy_TinhSoNgay(item.created_at,ngayKetThuc),
+                    thanhTien = ThanhLy_TinhSoNgay(item.created_at,ngayKetThuc) * ThanhLy_PhiMotNgay(item) + item.money  
                 });
             }
             //Tổng số tiền nợ chưa bao gồm tiền lãi
