@@ -294,7 +294,8 @@ namespace CamDo.Class
 
         /// <summary>
         /// Settlement stamps end_at and saves it before creating receipts. A failure while creating
-        /// a receipt leaves the contract settled without that receipt.
+        /// a receipt leaves the contract settled without that receipt, unless the caller's
+        /// transaction rolls it back, as ContractController's does.
         /// </summary>
         public void ThanhLy(string userName, ViewModelContract_ThanhLy model)
         {
