@@ -138,9 +138,7 @@ namespace AspNetCore
                 <td>");
 #nullable restore
 #line 100 "/Views/Contract/Print.cshtml"
-               // The cast requires Model.contract to be a ContractMoreInfo at runtime; any other
-               // contract type throws InvalidCastException here, partway through the page.
-               Write(((CamDo.Models.ContractMoreInfo)Model.contract).deviceName);
+               Write(Model.contract.deviceName);
 
 #line default
 #line hidden

@@ -235,7 +235,7 @@ namespace CamDo.Class
             foreach (var i in typeBill)
             {
                 // Text is the display label and value is the enum name stored in Bill.type.
-                select.Add(new SelectListItem(i.Value, i.Key.ToString()));
+                select.Add(new SelectListItem(i.Value, i.Key));
                 
             }
             return select;

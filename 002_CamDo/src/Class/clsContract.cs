@@ -156,10 +156,10 @@ namespace CamDo.Class
                     //Tính ngày còn lại = ngày đến hạn - ngày hiện tại - 1.
                     //Ngày đến hạn = ngày tạo hđ + số ngày thuê
                     contract = item,
-                    ngayConLai= (Int32)((DateTime.Parse(item.created_at.AddDays(Int32.Parse(item.numberDay.ToString()))
+                    ngayConLai= (Int32)((DateTime.Parse(item.created_at.AddDays(item.numberDay)
                     .ToShortDateString())-DateTime.Parse(DateTime.Now.ToShortDateString())).TotalDays)-1,
                     thanhTien= ThanhLy_SoNgayThucTe(item)*ThanhLy_PhiMotNgay(item) +item.money,//tiền gốc + phí thực tế
-                    ngayDenHan=item.created_at.AddDays((Double)item.numberDay)//ngày đến hạn
+                    ngayDenHan=item.created_at.AddDays(item.numberDay)//ngày đến hạn
                 });
             }
 
@@ -231,8 +231,8 @@ namespace CamDo.Class
                 {
                     contract = item,
                     thanhTien = ThanhLy_SoNgayThucTe(item) * ThanhLy_PhiMotNgay(item) + item.money,//thành tiền = tiền gốc + phí thực tế
-                    ngayDenHan = item.created_at.AddDays((Double)item.numberDay),//ngày đến hạn
-                    soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays((Double)item.numberDay+1), denNgay)//số ngày chậm
+                    ngayDenHan = item.created_at.AddDays(item.numberDay),//ngày đến hạn
+                    soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays(item.numberDay+1), denNgay)//số ngày chậm
                 });
             }
             
@@ -258,8 +258,8 @@ namespace CamDo.Class
                         {
                             contract = item,
                             thanhTien = ThanhLy_SoNgayThucTe(item) * ThanhLy_PhiMotNgay(item) + item.money,//thành tiền = tiền gốc + phí thực tế
-                            ngayDenHan = item.created_at.AddDays((Double)item.numberDay),//ngày đến hạn
-                            soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays((Double)item.numberDay), DateTime.Now)//số ngày chậm
+                            ngayDenHan = item.created_at.AddDays(item.numberDay),//ngày đến hạn
+                            soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays(item.numberDay), DateTime.Now)//số ngày chậm
                         });
                     }
                 }
@@ -271,8 +271,8 @@ namespace CamDo.Class
                         {
                             contract = item,
                             thanhTien = ThanhLy_TinhSoNgay(item.created_at, item.end_at) * ThanhLy_PhiMotNgay(item) + item.money,//thành tiền = tiền gốc + phí thực tế
-                            ngayDenHan = item.created_at.AddDays((Double)item.numberDay),//ngày đến hạn
-                            soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays((Double)item.numberDay), item.end_at)//số ngày chậm
+                            ngayDenHan = item.created_at.AddDays(item.numberDay),//ngày đến hạn
+                            soNgayCham = ThanhLy_TinhSoNgay(item.created_at.AddDays(item.numberDay), item.end_at)//số ngày chậm
                         });
                     }
                 }
@@ -287,7 +287,7 @@ namespace CamDo.Class
             var items = new List<SelectListItem>();
             foreach (var item in typeContract)
             {
-                items.Add(new SelectListItem(item.Value, item.Key.ToString()));
+                items.Add(new SelectListItem(item.Value, item.Key));
             }
             return items;
         }
