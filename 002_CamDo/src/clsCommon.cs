@@ -24,8 +24,7 @@ namespace CamDo
         /// </summary>
         public double LamTronSo(double money)
         {
-            var x = Math.Round(money / 500, 0) * 500;
-            return x;
+            return Math.Round(money / 500, 0) * 500;
         }
     }
 }

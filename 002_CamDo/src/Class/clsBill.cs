@@ -135,39 +135,33 @@ namespace CamDo.Class
         public Bill InitBill(typeBillEnum type)
         {
             // Stores the enum name, such as "PhieuChi", which matches the typeBill keys.
-            var typeBill = Enum.GetName(typeof(typeBillEnum), type);
-            Bill bill = new Bill()
+            return new Bill()
             {
                 created_at = DateTime.Now,
-                type = typeBill
+                type = Enum.GetName(typeof(typeBillEnum), type)
             };
-            return bill;
         }
         /// <summary>
         /// The given type is stored as is and is not checked against typeBill.
         /// </summary>
         public Bill InitBill(string type)
         {
-            
-            Bill bill = new Bill()
+            return new Bill()
             {
                 created_at = DateTime.Now,
                 type = type
             };
-            return bill;
         }
         /// <summary>
         /// With no type given, the voucher defaults to PhieuThu.
         /// </summary>
         public Bill InitBill()
         {
-            
-            Bill bill = new Bill
+            return new Bill
             {
                 type = Enum.GetName(typeof(typeBillEnum), typeBillEnum.PhieuThu),
                 created_at = DateTime.Now
             };
-            return bill;
         }
 
         /// <summary>
@@ -203,8 +197,7 @@ namespace CamDo.Class
         public Bill Detail(int id)
         {
             // Returns null when no voucher has this id.
-            var bill = db.Bill.Find(id);
-            return bill;
+            return db.Bill.Find(id);
         }
         public void CreatePhieuThuHopDong(string userName, double money, int id_contract, string note = "")
         {

@@ -173,8 +173,7 @@ namespace CamDo.Class
             contract1.ToList().ForEach(( item) => {
                 // Day count is inclusive: a contract created today counts as 1 day. Example: money
                 // 1,000,000 at percent 3 over 4 days gives 4 * 1,000 + 1,000,000 = 1,004,000.
-                double a = ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days+1)*ThanhLy_PhiMotNgay(item) + item.money;
-                model.tongTienNoDaTinhLai += a;
+                model.tongTienNoDaTinhLai += ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days+1)*ThanhLy_PhiMotNgay(item) + item.money;
             });
 
             return model;
@@ -209,8 +208,7 @@ namespace CamDo.Class
             // The same inclusive-day formula as in ListContractsNew, so both lists report the same
             // owed total.
             contract1.ToList().ForEach((item) => {
-                double a = ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days + 1) * ThanhLy_PhiMotNgay(item) + item.money;
-                model.tongTienNoDaTinhLai += a;
+                model.tongTienNoDaTinhLai += ((DateTime.Parse(DateTime.Now.ToShortDateString()) - DateTime.Parse(item.created_at.ToShortDateString())).Days + 1) * ThanhLy_PhiMotNgay(item) + item.money;
             });
             return model;
         }
@@ -350,9 +348,7 @@ namespace CamDo.Class
 
         public Double ThanhLy_TongPhi(Contract contract)
         {
-            Int32 songay = ThanhLy_SoNgayThucTe(contract);
-            Double phimottinh = ThanhLy_PhiMotNgay(contract);
-            return LamTronSo(phimottinh * songay);
+            return LamTronSo(ThanhLy_PhiMotNgay(contract) * ThanhLy_SoNgayThucTe(contract));
         }
 
         /// <summary>
@@ -363,20 +359,15 @@ namespace CamDo.Class
         {
             // Division is done in floating point, so a percent of 0 or money of 0 gives a fee of
             // 0.
-            Double tongphi = contract.percent * contract.money / 100 / 30;
-            tongphi = Math.Round(tongphi, MidpointRounding.AwayFromZero);
-            return tongphi;
+            return Math.Round(contract.percent * contract.money / 100 / 30, MidpointRounding.AwayFromZero);
         }
         public Double ThanhLy_PhiMotNgay(double money,double percent)
         {
-            Double tongphi = percent * money / 100 / 30;
-            tongphi = Math.Round(tongphi, MidpointRounding.AwayFromZero);
-            return tongphi;
+            return Math.Round(percent * money / 100 / 30, MidpointRounding.AwayFromZero);
         }
         public Double ThanhLy_TongPhaiTra(Contract contract)
         {
-            double tongPhi = ThanhLy_TongPhi(contract);
-            return contract.money + tongPhi;
+            return contract.money + ThanhLy_TongPhi(contract);
         }
 
         /// <summary>
@@ -397,16 +388,14 @@ namespace CamDo.Class
 
         public int TB_TongHopDong()
         {
-            int count = db.Contract
+            return db.Contract
                 .Where(x => x.deleted_at.Equals(DateTime.MinValue) && x.end_at.Equals(DateTime.MinValue)).Count();
-            return count;
         }
 
         public double TB_TongGiaTriHopDong()
         {
-            double tongTien = db.Contract
+            return db.Contract
                 .Where(x => x.deleted_at.Equals(DateTime.MinValue) && x.end_at.Equals(DateTime.MinValue)).Sum(x=>x.money);
-            return tongTien;
         }
 
         /// <summary>
@@ -420,8 +409,7 @@ namespace CamDo.Class
             double tongPhi = 0;
             for(int i = 0; i < contracts.Count; i++)
             {
-                double phimottinh = ThanhLy_PhiMotNgay(contracts[i]);
-                tongPhi = tongPhi + phimottinh;
+                tongPhi = tongPhi + ThanhLy_PhiMotNgay(contracts[i]);
             }
             return tongPhi;
         }

@@ -30,8 +30,7 @@ namespace CamDo.Controllers
         // GET: ContractController
         public ActionResult Index()
         {
-            var contractVM = new ViewModelContactDetail();
-            contractVM = _contract.ListContractsNew();
+            var contractVM = _contract.ListContractsNew();
             return View(contractVM);
         }
         public ActionResult HopDongCu()
