@@ -24,7 +24,7 @@ namespace CamDo.Class
         public ViewModelContactDetail ListContractsNoXau();
         public List<SelectListItem> getSelectListTypeContract();
         public void ThanhLy(string userName, ViewModelContract_ThanhLy model);
-        public int ThanhLy_TinhSoNgay(DateTime ngayTao, DateTime ngayDenHan);
+        public int ThanhLy_TinhSoNgay(DateTime tuNgay, DateTime denNgay);
         public int ThanhLy_SoNgayThucTe(Contract contract);
         public double ThanhLy_TongPhi(Contract contract);
         public double ThanhLy_PhiMotNgay(Contract contract);
@@ -334,9 +334,9 @@ namespace CamDo.Class
         /// Inclusive count of calendar days, with times ignored. Example: the same date gives 1 and
         /// the next day gives 2.
         /// </summary>
-        public Int32 ThanhLy_TinhSoNgay(DateTime ngayTao, DateTime ngayDenHan)
+        public Int32 ThanhLy_TinhSoNgay(DateTime tuNgay, DateTime denNgay)
         {
-            return (DateTime.Parse(ngayDenHan.ToShortDateString()) - DateTime.Parse(ngayTao.ToShortDateString())).Days + 1;
+            return (DateTime.Parse(denNgay.ToShortDateString()) - DateTime.Parse(tuNgay.ToShortDateString())).Days + 1;
         }
 
         public Int32 ThanhLy_SoNgayThucTe(Contract contract)
