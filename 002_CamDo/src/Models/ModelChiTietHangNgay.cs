@@ -12,6 +12,6 @@ namespace CamDo.Models
         public Bill bill { set; get; }
 
         [Display(Name = "Loại phiếu")]
-        public string loaiHopDong { set; get; }
+        public string loaiPhieu { set; get; }
     }
 }
