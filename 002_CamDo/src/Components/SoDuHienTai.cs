@@ -2,7 +2,7 @@ using Microsoft.AspNetCore.Mvc;
 using CamDo.Class;
 namespace CamDo.Components
 {
-    [ViewComponentAttribute]
+    [ViewComponent]
     public class SoDuHienTai : ViewComponent
     {
         clsContract _contract;

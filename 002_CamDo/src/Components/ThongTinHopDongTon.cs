@@ -4,7 +4,7 @@ using CamDo.Models;
 
 namespace CamDo.Components
 {
-    [ViewComponentAttribute]
+    [ViewComponent]
     public class ThongTinHopDongTon : ViewComponent
     {
         clsContract _contract;
